@@ -518,7 +518,7 @@ public class playerShoot : MonoBehaviour
 
 	public void shootReloadBoost()
 	{
-		// The boost also shortens explosionTime, which the cooldown never restores.
+		// The boost also shortens explosionTime; the cooldown restores it with the other two.
 		reloadTimeLengthRef = 0.5f;
 		firingTimeReference = 0.5f;
 		explosionTime = 0.5f;
@@ -528,10 +528,11 @@ public class playerShoot : MonoBehaviour
 
 	IEnumerator reloadBoostCooldown()
 	{
-		// After 20 s the flight and reload references return to their defaults; the next shot
-		// picks them up.
+		// After 20 s the flight and reload references and the blast time return to their
+		// defaults; the next shot picks them up.
 		yield return new WaitForSeconds(20f);
 		reloadTimeLengthRef = 1.25f;
 		firingTimeReference = 1f;
+		explosionTime = 1.2f;
 	}
 }

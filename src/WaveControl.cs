@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class WaveControl : MonoBehaviour
+{
+	public int numberSubsCurrentAlive;
+	public int numberOfSubsSpawned;
+	public bool nextWaveReady;
+	public float subFadeTime;
+}
