@@ -523,7 +523,9 @@ public class playerShoot : MonoBehaviour
 		firingTimeReference = 0.5f;
 		explosionTime = 0.5f;
 
-		StartCoroutine(reloadBoostCooldown());
+		// A new boost restarts the 20 s, so an earlier boost's cooldown does not end it early.
+		StopCoroutine("reloadBoostCooldown");
+		StartCoroutine("reloadBoostCooldown");
 	}
 
 	IEnumerator reloadBoostCooldown()

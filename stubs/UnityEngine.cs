@@ -103,13 +103,10 @@ namespace UnityEngine
 			component.gameObject = null;
 		}
 
-		internal void Call(string methodName, object value)
+		internal object Call(string methodName, object value)
 		{
 			MethodInfo method = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			if (method != null)
-			{
-				method.Invoke(this, method.GetParameters().Length == 0 ? null : new[] { value });
-			}
+			return method?.Invoke(this, method.GetParameters().Length == 0 ? null : new[] { value });
 		}
 	}
 
@@ -135,10 +132,28 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		internal bool started;
+		readonly List<KeyValuePair<string, IEnumerator>> named = new List<KeyValuePair<string, IEnumerator>>();
 
 		public void StartCoroutine(IEnumerator routine)
 		{
 			Engine.Resume(routine);
+		}
+
+		// Only a coroutine started by its method's name can be stopped by that name.
+		public void StartCoroutine(string methodName)
+		{
+			IEnumerator routine = (IEnumerator)Call(methodName, null);
+			named.Add(new KeyValuePair<string, IEnumerator>(methodName, routine));
+			Engine.Resume(routine);
+		}
+
+		public void StopCoroutine(string methodName)
+		{
+			foreach (KeyValuePair<string, IEnumerator> routine in named.FindAll(found => found.Key == methodName))
+			{
+				Engine.Stop(routine.Value);
+				named.Remove(routine);
+			}
 		}
 	}
 
@@ -195,6 +210,11 @@ namespace UnityEngine
 				}
 			}
 			Input.pressed = false;
+		}
+
+		internal static void Stop(IEnumerator routine)
+		{
+			waiting.RemoveAll(wait => wait.Value == routine);
 		}
 
 		internal static void Resume(IEnumerator routine)
