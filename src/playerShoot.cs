@@ -128,13 +128,13 @@ public class playerShoot : MonoBehaviour
 		if (tempScore < score - 700 && timer > scoreCountInterval)
 		{
 			tempScore += 500;
-			scoreValue.text = string.Empty + tempScore.ToString();
+			scoreValue.text = tempScore.ToString();
 			timer = 0f;
 		}
 		else if (tempScore < score && timer > scoreCountInterval)
 		{
 			tempScore += 10;
-			scoreValue.text = string.Empty + tempScore.ToString();
+			scoreValue.text = tempScore.ToString();
 			timer = 0f;
 		}
 
