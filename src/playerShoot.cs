@@ -23,8 +23,8 @@ public class playerShoot : MonoBehaviour
 	public float explosionTime = 1.2f;
 	public bool canon1Ready = true;
 
-	public Vector3 pz;
-	public Vector3 jz;
+	public Vector3 targetPosition;
+	public Vector3 hitScorePosition;
 
 	public GameObject playerFireButton;
 
@@ -150,19 +150,19 @@ public class playerShoot : MonoBehaviour
 
 		if (Input.GetButtonDown("Fire1") && canon1Ready == true)
 		{
-			pz = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+			targetPosition = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 
 
-			jz = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-			jz.z = 0;
+			hitScorePosition = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+			hitScorePosition.z = 0;
 
 
-			Debug.Log(pz + " " + jz);
-			// pz is flattened only after the log, so the log shows the camera-plane depth in pz
-			// next to the flattened jz.
-			pz.z = 0;
+			Debug.Log(targetPosition + " " + hitScorePosition);
+			// targetPosition is flattened only after the log, so the log shows the camera-plane
+			// depth in targetPosition next to the flattened hitScorePosition.
+			targetPosition.z = 0;
 
-			float distance = Vector3.Distance(transform.position, pz);
+			float distance = Vector3.Distance(transform.position, targetPosition);
 			// Taps 1.9 units or more from the ship are ignored and the cannon stays ready.
 			if (distance < 1.9)
 			{
@@ -190,7 +190,7 @@ public class playerShoot : MonoBehaviour
 
 				iTween.ScaleTo(explosionImage1, new Vector3(0.25f, 0.25f, 0.25f), 0.001f);
 
-				targetReticule.transform.position = pz;
+				targetReticule.transform.position = targetPosition;
 
 				iTween.ScaleTo(targetReticule, iTween.Hash("delay", 0.0f, "scale", new Vector3(0.16f, 0.16f, 0.16f), "time", firingTime,
 					"easetype", iTween.EaseType.easeInOutQuad,
@@ -265,7 +265,7 @@ public class playerShoot : MonoBehaviour
 			hitScoreText.text = " " + displayScore.ToString();
 			hitScoreText.enabled = false;
 			hitScoreText.color = Color.red;
-			hitScoreParObj.transform.position = jz;
+			hitScoreParObj.transform.position = hitScorePosition;
 			hitScoreParObj.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
 			hitScoreText.enabled = true;
 			score += displayScore;
@@ -278,7 +278,7 @@ public class playerShoot : MonoBehaviour
 			hitScoreText.text = "FIRING\nBOOST";
 			hitScoreText.enabled = false;
 			hitScoreText.color = Color.yellow;
-			hitScoreParObj.transform.position = jz;
+			hitScoreParObj.transform.position = hitScorePosition;
 			hitScoreParObj.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
 			hitScoreText.enabled = true;
 			reloadBoostHit = 0;
@@ -290,7 +290,7 @@ public class playerShoot : MonoBehaviour
 			hitScoreText.text = "SONAR\nBOOST";
 			hitScoreText.enabled = false;
 			hitScoreText.color = Color.yellow;
-			hitScoreParObj.transform.position = jz;
+			hitScoreParObj.transform.position = hitScorePosition;
 			hitScoreParObj.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
 			hitScoreText.enabled = true;
 			sonarSpeedBoostHit = 0;
@@ -302,7 +302,7 @@ public class playerShoot : MonoBehaviour
 			hitScoreText.text = "FULL\nVISION";
 			hitScoreText.enabled = false;
 			hitScoreText.color = Color.yellow;
-			hitScoreParObj.transform.position = jz;
+			hitScoreParObj.transform.position = hitScorePosition;
 			hitScoreParObj.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
 			hitScoreText.enabled = true;
 			visionBoostHit = 0;
@@ -314,7 +314,7 @@ public class playerShoot : MonoBehaviour
 			hitScoreText.text = "+ HEALTH";
 			hitScoreText.enabled = false;
 			hitScoreText.color = Color.yellow;
-			hitScoreParObj.transform.position = jz;
+			hitScoreParObj.transform.position = hitScorePosition;
 			hitScoreParObj.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
 			hitScoreText.enabled = true;
 			healthBoostHit = 0;
@@ -326,7 +326,7 @@ public class playerShoot : MonoBehaviour
 			hitScoreText.text = "NUKE!";
 			hitScoreText.enabled = false;
 			hitScoreText.color = Color.yellow;
-			hitScoreParObj.transform.position = jz;
+			hitScoreParObj.transform.position = hitScorePosition;
 			hitScoreParObj.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
 			hitScoreText.enabled = true;
 			nukeBoostHit = 0;
@@ -342,7 +342,7 @@ public class playerShoot : MonoBehaviour
 			{
 				hitScoreText.enabled = false;
 				hitScoreText.color = normalHit;
-				hitScoreParObj.transform.position = jz;
+				hitScoreParObj.transform.position = hitScorePosition;
 
 				displayScore = (playerScoreRef2 - playerScoreRef1);
 
@@ -378,7 +378,7 @@ public class playerShoot : MonoBehaviour
 			}
 			else //!hitScore1ready
 			{
-				hitScoreParObj2.transform.position = jz;
+				hitScoreParObj2.transform.position = hitScorePosition;
 				// These values were already computed above; recomputing them here does not change
 				// them.
 				playerScoreRef2 = scoreTemp;
@@ -512,7 +512,7 @@ public class playerShoot : MonoBehaviour
 		// this shot.
 		playerScoreRef1 = scoreTemp;
 		pointsRef1 = points;
-		explosionImage1.transform.position = pz;
+		explosionImage1.transform.position = targetPosition;
 
 	}
 
