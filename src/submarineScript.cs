@@ -240,7 +240,6 @@ public class submarineScript: MonoBehaviour
 		renderer.color = objColor;
 		gameObject.transform.position = spawner.transform.position;
 		v_diff = target.position - transform.position;
-		v_diff = target.position - transform.position;
 		// Atan2 gives the heading toward the target, so the sprite faces its path. For example, a
 		// target straight up gives 90 degrees.
 		atan2 =  Mathf.Atan2(v_diff.y, v_diff.x);
